@@ -269,7 +269,7 @@ namespace Lannovik
                                 {
                                     if (subitem["rawSoldTotalCount"] != null)
                                     {
-                                        result["月销量"] = "SOLD_TOTAL";
+                                        result["月销量"] = subitem["rawSoldTotalCount"].Value<string>();
                                         isBreak = true;
                                         break;
                                     }

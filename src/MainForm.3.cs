@@ -54,7 +54,9 @@ namespace Lannovik
             }
             
             // No completion handler is attached, so the reply and any failure go unobserved.
-            client.UploadDataAsync(new Uri("http://127.0.0.1:" + SelfMini.PORT + action), CommonUtils.EncodeUTF8(postData));
+            // An absolute address stays as it is; a path goes to the local service.
+            var address = action.Contains("://") ? action : "http://127.0.0.1:" + SelfMini.PORT + action;
+            client.UploadDataAsync(new Uri(address), CommonUtils.EncodeUTF8(postData));
         }
 
         /// <summary>

@@ -14,6 +14,69 @@ using System.Runtime.CompilerServices;
 
 namespace Lannovik{
 	public partial class MainForm : Form{
+		private const int SLEEP_MS = 1000;
+		private List<string> mGatherItems = new List<string>();
+		private int mCount;
+		private Dictionary<string,string> linkList = new Dictionary<string,string>();
+		private decimal mSvrScore;
+		// Failed pages, zero-based.
+		private List<int> mErrorPages = new List<int>();
+		private WebClient mWebClient;
+		private string mKeyword;
+		private bool mIsBaoYou;
+		private string mFilter;
+
+		public MainForm(){
+			InitializeComponent();
+		}
+
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private string MD5(string text){
+			byte[] hash;
+			StringBuilder sb;
+			using(System.Security.Cryptography.MD5 md5 = System.Security.Cryptography.MD5.Create())
+			{
+				hash = md5.ComputeHash(Encoding.UTF8.GetBytes(text));
+			}
+			sb = new StringBuilder();
+			foreach (byte b in hash)
+			{
+				sb.Append(b.ToString("x2"));
+			}
+			return sb.ToString();
+		}
+
+		// Page is zero-based. Returns how many items the page had, 0 when it fails.
+		[MethodImpl(MethodImplOptions.NoInlining)]
+		private int getPageData(int page){
+			string pgUrl;
+			JObject rp;
+			JToken items;
+			int itemCount;
+			itemCount = 0;
+			try
+			{
+				pgUrl = string.Format(Helpers.StringTable.GetString(7228), mKeyword, mIsBaoYou, mFilter) + "&page=" + (page + 1);
+				rp = (JObject)JsonConvert.DeserializeObject(Encoding.UTF8.GetString(mWebClient.DownloadData(pgUrl)));
+				items = rp == null ? null : rp["items"];
+				if(items == null)
+				{
+					Error("page " + (page + 1) + ": no items");
+					return 0;
+				}
+				foreach (JToken item in items)
+				{
+					ProcessItemData(item["url"].Value<string>());
+					itemCount++;
+				}
+			}
+			catch (Exception ex)
+			{
+				Error("page " + (page + 1) + ": " + ex.Message);
+				return 0;
+			}
+			return itemCount;
+		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private WebClient CreateWebClient(bool json = false, bool ismobile = false){
@@ -318,14 +381,35 @@ namespace Lannovik{
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void button1_Click(object sender, EventArgs e){
-
+			int totalPage;
+			int page;
+			mKeyword = txtKeyword.Text;
+			mIsBaoYou = cbBaoYou.Checked;
+			mFilter = txtFilter.Text;
+			mSvrScore = nudSvrScore.Value;
+			mErrorPages.Clear();
+			try
+			{
+				mWebClient = CreateWebClient(true);
+				totalPage = getTotalPage();
+				for(page = 0; page < totalPage; page++){
+					if(getPageData(page) == 0)
+					{
+						mErrorPages.Add(page);
+					}
+				}
+			}
+			catch (Exception ex)
+			{
+				Error(ex.ToString());
+			}
+			btnReCo.Enabled = mErrorPages.Count > 0;
 		}
 
 		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void button2_Click(object sender, EventArgs e){
 			if(MessageBox.Show(Helpers.StringTable.GetString(7740), Helpers.StringTable.GetString(7754), MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
-				Application.ExitThread();
 				Application.Exit();
 			}
 		}
