@@ -168,6 +168,7 @@ namespace Lannovik
                 var st = webres.GetResponseStream();
                 StreamReader sr = new StreamReader(st);
                 string thedata = sr.ReadToEnd();
+                webres.Close();
 
                 JObject _json = (JObject)JsonConvert.DeserializeObject(thedata);
                 if (_json["ret"][0].Value<string>().ToUpper().IndexOf("SUCCESS") != -1)
@@ -175,14 +176,14 @@ namespace Lannovik
                     String goodsInfos = _json["data"]["dynamicData"][0]["fields"].Value<string>().Replace("\\\"", "").Replace("\\", ""); ;
                     Match m = Regex.Match(goodsInfos, @"""salesCount"":(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);///"salesCount":(\w+)
 
-                    if (m.Groups.Count > 1)
+                    if (m.Success)
                     {
                         result["月销量"] = m.Groups[1].Value;
                     }
                     else
                     {
                         m = Regex.Match(goodsInfos, @"salescounter"":""(\d+)""", RegexOptions.IgnoreCase | RegexOptions.Singleline);
-                        if (m.Groups.Count > 1)
+                        if (m.Success)
                         {
                             result["salescounter"] = m.Groups[1].Value;
                         }
@@ -241,6 +242,7 @@ namespace Lannovik
                 var st = webres.GetResponseStream();
                 StreamReader sr = new StreamReader(st);
                 string thedata = sr.ReadToEnd();
+                webres.Close();
 
                 JObject _json = (JObject)JsonConvert.DeserializeObject(thedata);
                 if (_json["ret"][0].Value<string>().ToUpper().IndexOf("SUCCESS") != -1)
@@ -263,7 +265,7 @@ namespace Lannovik
                             {
                                 result["月销量"] = "0";
                             }
-                            if (item["data"] != null && result["月销量"].Equals("0"))
+                            if (item["data"] != null && result.ContainsKey("月销量") && result["月销量"].Equals("0"))
                             {
                                 foreach (JToken subitem in item["data"])
                                 {

@@ -242,7 +242,7 @@ namespace Lannovik{
 					{
 						continue;
 					}
-					child = infoNode.SelectSingleNode(Helpers.StringTable.GetString(6876)).SelectSingleNode(Helpers.StringTable.GetString(6884));
+					child = infoNode.SelectSingleNode(Helpers.StringTable.GetString(6876))?.SelectSingleNode(Helpers.StringTable.GetString(6884));
 					if(child == null)
 					{
 						continue;

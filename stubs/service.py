@@ -9,7 +9,8 @@ and goes to the host it names:
   collector.example      /upload takes the ids of a body such as "ids"=1,2,3 into the
                          processed links.
   h5.m.taobao.com        /awp/core/detail.htm?id=N answers the item's details from
-                         catalogue.json beside this file, and a failure for an id it lacks.
+                         catalogue.json beside this file (its "services", when it lists
+                         them), and a failure for an id it lacks.
 Every request is logged as a line "METHOD host path" on standard output.
 """
 import json
@@ -29,7 +30,7 @@ def detail(item_id):
         return {"ret": ["FAIL_SYS_ITEM_NOT_FOUND::no such item"]}
     stack = {
         "GROUP_KEY": {"item": {"favcount": item["favcount"]}},
-        "consumerProtection": {"services": [
+        "consumerProtection": {"services": item["services"] if "services" in item else [
             {"text": "交易成功", "data": [{"rawSoldTotalCount": item["soldTotal"]}]}]},
     }
     return {"ret": ["SUCCESS::ok"], "data": {

@@ -247,6 +247,7 @@ namespace Lannovik.Tests
             {
                 var infos = form.getGoodsInfos("http://item.example/item.htm?id=1001");
                 Assert.Equal(new Dictionary<string, string> { { "收藏", "128" }, { "满减类型", "" }, { "月销量", "356" }, { "掌柜", "shop-a" }, { "学校", "school-a" } }, infos);
+                Assert.Equal(new Dictionary<string, string> { { "收藏", "3" }, { "满减类型", "" }, { "月销量", "41" }, { "掌柜", "shop-c" }, { "学校", "school-c" } }, form.getGoodsInfos("http://item.example/item.htm?id=1003"));
                 Assert.Empty(form.getGoodsInfos("http://item.example/item.htm?id=999"));
             }
         }
