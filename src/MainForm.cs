@@ -10,7 +10,6 @@ using System.Windows.Forms;
 using HtmlAgilityPack;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using System.Runtime.CompilerServices;
 
 namespace Lannovik{
 	public partial class MainForm : Form{
@@ -30,7 +29,6 @@ namespace Lannovik{
 			InitializeComponent();
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private string MD5(string text){
 			byte[] hash;
 			StringBuilder sb;
@@ -47,7 +45,6 @@ namespace Lannovik{
 		}
 
 		// Page is zero-based. Returns how many items the page had, 0 when it fails.
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private int getPageData(int page){
 			string pgUrl;
 			JObject rp;
@@ -78,7 +75,6 @@ namespace Lannovik{
 			return itemCount;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private WebClient CreateWebClient(bool json = false, bool ismobile = false){
 			WebClient wc = new WebClient();
 			wc.Headers.Add(Helpers.StringTable.GetString(2840));
@@ -104,7 +100,6 @@ namespace Lannovik{
 			return wc;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void ProcessItemData(string url){
 			string itemId;
 			bool nodesSuccessfullyLoaded;
@@ -130,12 +125,10 @@ namespace Lannovik{
 			Thread.Sleep(SLEEP_MS);
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool getItemData(string url){
 			return getItemData_Local(url, "");
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private bool getItemData_Local(string url, string svr_score = ""){
 			Dictionary<string,string> dict;
 			string newLink,strScore;
@@ -172,7 +165,6 @@ namespace Lannovik{
 		/**
 		 * 获取天猫的服务评分
 		 */
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private decimal getTmallServiceScore(string strResponse){
 			decimal strScore;
 			HtmlAgilityPack.HtmlDocument doc;
@@ -212,7 +204,6 @@ namespace Lannovik{
 		/**
 		 * 获取淘宝的服务评分
 		 */
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private decimal getTaobaoServiceScore(string strResponse){
 			decimal strScore;
 			HtmlAgilityPack.HtmlDocument doc;
@@ -280,7 +271,6 @@ namespace Lannovik{
 			return strScore;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void Error(string errMsg){
 			richTextBox2.AppendText(string.Concat(DateTime.Now.ToString(Helpers.StringTable.GetString(7076)), errMsg, Helpers.StringTable.GetString(7098)));
 		}
@@ -288,7 +278,6 @@ namespace Lannovik{
 		/// <summary>  
 		/// DateTime转换成unix时间  
 		/// </summary>  
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		public static double ConvertDateTimeInt(DateTime time	){
 			double intResult;
 			DateTime startTime;
@@ -303,7 +292,6 @@ namespace Lannovik{
 			return intResult;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void btnReCo_Click(object sender, EventArgs e){
 			int errorCount;
 			int page;
@@ -339,7 +327,6 @@ namespace Lannovik{
 			btnReCo.Enabled = false;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private int getTotalPage(){
 			string pgUrl;
 			byte[] arrBuffer;
@@ -368,7 +355,6 @@ namespace Lannovik{
 			return totalPageNumber;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private decimal parseNumber(string value){
 			string result;
 			decimal number;
@@ -379,7 +365,6 @@ namespace Lannovik{
 			return 0M;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void button1_Click(object sender, EventArgs e){
 			int totalPage;
 			int page;
@@ -406,7 +391,6 @@ namespace Lannovik{
 			btnReCo.Enabled = mErrorPages.Count > 0;
 		}
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void button2_Click(object sender, EventArgs e){
 			if(MessageBox.Show(Helpers.StringTable.GetString(7740), Helpers.StringTable.GetString(7754), MessageBoxButtons.OKCancel) == DialogResult.OK)
 			{
@@ -415,7 +399,6 @@ namespace Lannovik{
 		}
 		
 
-		[MethodImpl(MethodImplOptions.NoInlining)]
 		private void MainForm_FormClosing(object sender, FormClosingEventArgs e){
 			// This runs on every close of the form.
 			UploadData(Helpers.StringTable.GetString(7762), "");
