@@ -26,9 +26,9 @@ namespace Lannovik
 
                 foreach (ListViewItem item in listView1.Items)
                 {
-                    string url = (string)item.SubItems[0].Text;
-                    string sales = (string)item.SubItems[2].Text;
-                    string school = (string)item.SubItems[3].Text;
+                    string url = item.SubItems[0].Text;
+                    string sales = item.SubItems[2].Text;
+                    string school = item.SubItems[3].Text;
                     string itemID = getItemIdFromUrl(url);
 
                     mGatherItems.Add(itemID);
@@ -83,7 +83,7 @@ namespace Lannovik
                 return;
             }
 
-            string url = (string)item.SubItems[0].Text;
+            string url = item.SubItems[0].Text;
 
             Process.Start(url, Application.StartupPath);
         }
@@ -98,8 +98,7 @@ namespace Lannovik
             {
                 webClient.Headers.Add("Cookie: Bearer " + Utils.Access_Token);
 
-                string postData = String.Format("{0}", url);
-                byte[] response = webClient.UploadData("http://api.example/item", Encoding.UTF8.GetBytes(postData));
+                byte[] response = webClient.UploadData("http://api.example/item", Encoding.UTF8.GetBytes(url));
                 string result = Encoding.UTF8.GetString(response);
 
                 if (String.IsNullOrEmpty(result))
@@ -173,7 +172,7 @@ namespace Lannovik
                 JObject _json = (JObject)JsonConvert.DeserializeObject(thedata);
                 if (_json["ret"][0].Value<string>().ToUpper().IndexOf("SUCCESS") != -1)
                 {
-                    String goodsInfos = _json["data"]["dynamicData"][0]["fields"].Value<string>().Replace("\\\"", "").Replace("\\", ""); ;
+                    String goodsInfos = _json["data"]["dynamicData"][0]["fields"].Value<string>().Replace("\\\"", "").Replace("\\", "");
                     Match m = Regex.Match(goodsInfos, @"""salesCount"":(\w+)", RegexOptions.IgnoreCase | RegexOptions.Singleline);///"salesCount":(\w+)
 
                     if (m.Success)
@@ -247,7 +246,7 @@ namespace Lannovik
                 JObject _json = (JObject)JsonConvert.DeserializeObject(thedata);
                 if (_json["ret"][0].Value<string>().ToUpper().IndexOf("SUCCESS") != -1)
                 {
-                    String goodsInfos = _json["data"]["apiStack"][0]["value"].Value<string>().Replace("\\\"", ""); ;
+                    String goodsInfos = _json["data"]["apiStack"][0]["value"].Value<string>().Replace("\\\"", "");
                     JObject _goodsInfos = (JObject)JsonConvert.DeserializeObject(goodsInfos);
                     result["收藏"] = _goodsInfos["GROUP_KEY"]["item"]["favcount"].Value<string>();
                     result["满减类型"] = "";

@@ -278,18 +278,13 @@ namespace Lannovik{
 		/// <summary>  
 		/// DateTime转换成unix时间  
 		/// </summary>  
-		public static double ConvertDateTimeInt(DateTime time	){
-			double intResult;
+		public static double ConvertDateTimeInt(DateTime time){
 			DateTime startTime;
-			TimeSpan toNow;
-			intResult = 0;
 			// The date without a kind is treated as UTC and shifted to local time. At UTC+8 the
 			// start is 1970-01-01 08:00, so a local time of 08:00:10 that day gives 10. The input
 			// is expected in local time, and fractions of a second are kept.
 			startTime = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1)); // 当地时区
-			toNow = time - startTime;
-			intResult = toNow.TotalSeconds;
-			return intResult;
+			return (time - startTime).TotalSeconds;
 		}
 
 		private void btnReCo_Click(object sender, EventArgs e){
@@ -329,15 +324,11 @@ namespace Lannovik{
 
 		private int getTotalPage(){
 			string pgUrl;
-			byte[] arrBuffer;
-			string strResponse;
 			JObject rp;
 			int totalPageNumber;
 			totalPageNumber = 0;
 			pgUrl = string.Format(Helpers.StringTable.GetString(7228), mKeyword, mIsBaoYou, mFilter);
-			arrBuffer = mWebClient.DownloadData(pgUrl);
-			strResponse = Encoding.UTF8.GetString(arrBuffer);
-			rp = (JObject)JsonConvert.DeserializeObject(strResponse);
+			rp = (JObject)JsonConvert.DeserializeObject(Encoding.UTF8.GetString(mWebClient.DownloadData(pgUrl)));
 			if(rp == null)
 			{
 				return totalPageNumber;
