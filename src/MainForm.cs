@@ -309,7 +309,7 @@ namespace Lannovik{
 					{
 						Error(string.Concat(Helpers.StringTable.GetString(7150), page + 1, Helpers.StringTable.GetString(7158)));
 					}
-					Thread.Sleep(1000);
+					Thread.Sleep(SLEEP_MS);
 				}
 			}
 			// The button is disabled only once every failed page has been recovered.
