@@ -15,7 +15,7 @@ namespace Lannovik{
 	public partial class MainForm : Form{
 		private const int SLEEP_MS = 1000;
 		private List<string> mGatherItems = new List<string>();
-		private int mCount;
+		private int mRetryCount;
 		private Dictionary<string,string> linkList = new Dictionary<string,string>();
 		private decimal mSvrScore;
 		// Failed pages, zero-based.
@@ -102,7 +102,7 @@ namespace Lannovik{
 
 		private void ProcessItemData(string url){
 			string itemId;
-			bool nodesSuccessfullyLoaded;
+			bool itemLoaded;
 
 			itemId = getItemIdFromUrl(url);
 			// Items already in mGatherItems are skipped without a request or the SLEEP_MS pause;
@@ -111,15 +111,15 @@ namespace Lannovik{
 			{
 				return;
 			}
-			mCount = 0;
-			nodesSuccessfullyLoaded = getItemData(url);
+			mRetryCount = 0;
+			itemLoaded = getItemData(url);
 			// Up to three attempts in all: the first call plus two retries, 2 seconds apart.
-			// mCount is reset just above, so earlier items' retries do not count here.
-			while(!nodesSuccessfullyLoaded && mCount < 2)
+			// mRetryCount is reset just above, so earlier items' retries do not count here.
+			while(!itemLoaded && mRetryCount < 2)
 			{
 				Thread.Sleep(2000);
-				nodesSuccessfullyLoaded = getItemData(url);
-				mCount++;
+				itemLoaded = getItemData(url);
+				mRetryCount++;
 			}
 			// The pause runs only after an item was actually fetched, whether or not it succeeded.
 			Thread.Sleep(SLEEP_MS);
@@ -166,18 +166,18 @@ namespace Lannovik{
 		 * 获取天猫的服务评分
 		 */
 		private decimal getTmallServiceScore(string strResponse){
-			decimal strScore;
+			decimal score;
 			HtmlAgilityPack.HtmlDocument doc;
 			HtmlNodeCollection infoNodes;
 			HtmlNode scoreNode;
 			string temp;
-			strScore = 0M;
+			score = 0M;
 			doc = new HtmlAgilityPack.HtmlDocument();
 			doc.LoadHtml(strResponse);
 			infoNodes = doc.DocumentNode.SelectNodes(Helpers.StringTable.GetString(6626));
 			if(infoNodes == null)
 			{
-				return strScore;
+				return score;
 			}
 			foreach (HtmlNode node in infoNodes)
 			{
@@ -191,21 +191,21 @@ namespace Lannovik{
 					continue;
 				}
 				temp = Regex.Replace(scoreNode.InnerText, Helpers.StringTable.GetString(6772), "");
-				// A failed TryParse sets strScore to 0, so a score is never left over from a
+				// A failed TryParse sets score to 0, so a score is never left over from a
 				// rejected node. The first score that parses ends the search, and 0 is returned
 				// when none does.
-				if(decimal.TryParse(temp, out strScore))
+				if(decimal.TryParse(temp, out score))
 				{
 					break;
 				}
 			}
-			return strScore;
+			return score;
 		}
 		/**
 		 * 获取淘宝的服务评分
 		 */
 		private decimal getTaobaoServiceScore(string strResponse){
-			decimal strScore;
+			decimal score;
 			HtmlAgilityPack.HtmlDocument doc;
 			HtmlNode node;
 			HtmlNodeCollection infoNodes;
@@ -214,7 +214,7 @@ namespace Lannovik{
 			HtmlNodeCollection newInfoNodes;
 			HtmlNode newChildNode;
 			string newTemp;
-			strScore = 0M;
+			score = 0M;
 			doc = new HtmlAgilityPack.HtmlDocument();
 			doc.LoadHtml(strResponse);
 			// When this container exists, only its layout is searched and its result returned,
@@ -225,7 +225,7 @@ namespace Lannovik{
 				infoNodes = node.SelectNodes(Helpers.StringTable.GetString(6854));
 				if(infoNodes == null)
 				{
-					return strScore;
+					return score;
 				}
 				foreach (HtmlNode infoNode in infoNodes)
 				{
@@ -239,17 +239,17 @@ namespace Lannovik{
 						continue;
 					}
 					temp = Regex.Replace(child.InnerText, Helpers.StringTable.GetString(6890), "");
-					if(decimal.TryParse(temp, out strScore))
+					if(decimal.TryParse(temp, out score))
 					{
 						break;
 					}
 				}
-				return strScore;
+				return score;
 			}
 			newInfoNodes = doc.DocumentNode.SelectNodes(Helpers.StringTable.GetString(6912));
 			if(newInfoNodes == null)
 			{
-				return strScore;
+				return score;
 			}
 			foreach (HtmlNode newInfoNode in newInfoNodes)
 			{
@@ -263,12 +263,12 @@ namespace Lannovik{
 					continue;
 				}
 				newTemp = Regex.Replace(newChildNode.InnerText, Helpers.StringTable.GetString(7054), "");
-				if(decimal.TryParse(newTemp, out strScore))
+				if(decimal.TryParse(newTemp, out score))
 				{
 					break;
 				}
 			}
-			return strScore;
+			return score;
 		}
 
 		private void Error(string errMsg){
