@@ -31,9 +31,9 @@ namespace Lannovik
             this.nudSvrScore = new System.Windows.Forms.NumericUpDown();
             this.button1 = new System.Windows.Forms.Button();
             this.button2 = new System.Windows.Forms.Button();
-            this.cbIncludePriceRange = new System.Windows.Forms.CheckBox();
-            this.cbNoneImgInclue = new System.Windows.Forms.CheckBox();
-            this.cbTrAddr = new System.Windows.Forms.CheckBox();
+            this.cbIncludeMonthlySales = new System.Windows.Forms.CheckBox();
+            this.cbIncludeTianjin = new System.Windows.Forms.CheckBox();
+            this.cbAppendItemId = new System.Windows.Forms.CheckBox();
             this.btnExport = new System.Windows.Forms.Button();
             this.btnReCo = new System.Windows.Forms.Button();
             this.btnClear = new System.Windows.Forms.Button();
@@ -106,26 +106,26 @@ namespace Lannovik
             SetButtonUseVisualStyleBackColor(this.button2, true);
             AddControlClickHandler(this.button2, new System.EventHandler(this.button2_Click));
             // 
-            // cbIncludePriceRange
+            // cbIncludeMonthlySales
             // 
-            SetControlAutoSize(this.cbIncludePriceRange, true);
-            this.cbIncludePriceRange.Location = new System.Drawing.Point(12, 45);
-            SetControlName(this.cbIncludePriceRange, "cbIncludePriceRange");
-            this.cbIncludePriceRange.Text = "导出月售";
+            SetControlAutoSize(this.cbIncludeMonthlySales, true);
+            this.cbIncludeMonthlySales.Location = new System.Drawing.Point(12, 45);
+            SetControlName(this.cbIncludeMonthlySales, "cbIncludeMonthlySales");
+            this.cbIncludeMonthlySales.Text = "导出月售";
             // 
-            // cbNoneImgInclue
+            // cbIncludeTianjin
             // 
-            SetControlAutoSize(this.cbNoneImgInclue, true);
-            this.cbNoneImgInclue.Location = new System.Drawing.Point(110, 45);
-            SetControlName(this.cbNoneImgInclue, "cbNoneImgInclue");
-            this.cbNoneImgInclue.Text = "导出天津";
+            SetControlAutoSize(this.cbIncludeTianjin, true);
+            this.cbIncludeTianjin.Location = new System.Drawing.Point(110, 45);
+            SetControlName(this.cbIncludeTianjin, "cbIncludeTianjin");
+            this.cbIncludeTianjin.Text = "导出天津";
             // 
-            // cbTrAddr
+            // cbAppendItemId
             // 
-            SetControlAutoSize(this.cbTrAddr, true);
-            this.cbTrAddr.Location = new System.Drawing.Point(208, 45);
-            SetControlName(this.cbTrAddr, "cbTrAddr");
-            this.cbTrAddr.Text = "附加商品ID";
+            SetControlAutoSize(this.cbAppendItemId, true);
+            this.cbAppendItemId.Location = new System.Drawing.Point(208, 45);
+            SetControlName(this.cbAppendItemId, "cbAppendItemId");
+            this.cbAppendItemId.Text = "附加商品ID";
             // 
             // btnExport
             // 
@@ -203,9 +203,9 @@ namespace Lannovik
             this.nudSvrScore,
             this.button1,
             this.button2,
-            this.cbIncludePriceRange,
-            this.cbNoneImgInclue,
-            this.cbTrAddr,
+            this.cbIncludeMonthlySales,
+            this.cbIncludeTianjin,
+            this.cbAppendItemId,
             this.btnExport,
             this.btnReCo,
             this.btnClear,
@@ -229,9 +229,9 @@ namespace Lannovik
         private System.Windows.Forms.NumericUpDown nudSvrScore;
         private System.Windows.Forms.Button button1;
         private System.Windows.Forms.Button button2;
-        private System.Windows.Forms.CheckBox cbIncludePriceRange;
-        private System.Windows.Forms.CheckBox cbNoneImgInclue;
-        private System.Windows.Forms.CheckBox cbTrAddr;
+        private System.Windows.Forms.CheckBox cbIncludeMonthlySales;
+        private System.Windows.Forms.CheckBox cbIncludeTianjin;
+        private System.Windows.Forms.CheckBox cbAppendItemId;
         private System.Windows.Forms.Button btnExport;
         private System.Windows.Forms.Button btnReCo;
         private System.Windows.Forms.Button btnClear;

@@ -33,10 +33,10 @@ namespace Lannovik
 
                     mGatherItems.Add(itemID);
 
-                    if (sales.IndexOf("月售") != -1 && !cbIncludePriceRange.Checked) continue;
-                    if (school.IndexOf("天津") != -1 && !cbNoneImgInclue.Checked) continue;
+                    if (sales.IndexOf("月售") != -1 && !cbIncludeMonthlySales.Checked) continue;
+                    if (school.IndexOf("天津") != -1 && !cbIncludeTianjin.Checked) continue;
 
-                    if (cbTrAddr.Checked)
+                    if (cbAppendItemId.Checked)
                     {
                         url += "," + itemID;
                     }
@@ -250,15 +250,15 @@ namespace Lannovik
                     JObject _goodsInfos = (JObject)JsonConvert.DeserializeObject(goodsInfos);
                     result["收藏"] = _goodsInfos["GROUP_KEY"]["item"]["favcount"].Value<string>();
                     result["满减类型"] = "";
-                    JToken progressItem = _goodsInfos["consumerProtection"];
-                    if (progressItem == null)
+                    JToken protection = _goodsInfos["consumerProtection"];
+                    if (protection == null)
                     {
-                        progressItem = _json["data"]["api.mtop.item.marketing.list.taobao.mgn_colors"];
+                        protection = _json["data"]["api.mtop.item.marketing.list.taobao.mgn_colors"];
                     }
-                    if (progressItem != null && progressItem.HasValues)
+                    if (protection != null && protection.HasValues)
                     {
                         bool isBreak = false;
-                        foreach (JToken item in progressItem["services"])
+                        foreach (JToken item in protection["services"])
                         {
                             if (item["text"].Value<string>().IndexOf("交易成功") != -1)
                             {

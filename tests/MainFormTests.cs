@@ -112,7 +112,7 @@ namespace Lannovik.Tests
         [Fact]
         public void StartOpensTheMainWindowAndClosingNotifiesTheService()
         {
-            string[] names = { "listView1", "richTextBox2", "txtKeyword", "cbIncludePriceRange", "cbNoneImgInclue", "cbTrAddr", "btnExport", "btnReCo", "btnClear", "button1", "button2", "cbBaoYou", "txtFilter", "nudSvrScore" };
+            string[] names = { "listView1", "richTextBox2", "txtKeyword", "cbIncludeMonthlySales", "cbIncludeTianjin", "cbAppendItemId", "btnExport", "btnReCo", "btnClear", "button1", "button2", "cbBaoYou", "txtFilter", "nudSvrScore" };
             var missing = new List<string>();
             int columns = 0;
             int notices = stubs.Notices();
@@ -170,7 +170,7 @@ namespace Lannovik.Tests
             rows.Add("http://item.example/item.htm?id=11").SubItems.AddRange(new[] { "4.9", "300", "school" });
             rows.Add("http://item.example/item.htm?id=12").SubItems.AddRange(new[] { "4.8", "月售 20", "school" });
             rows.Add("http://item.example/item.htm?id=13").SubItems.AddRange(new[] { "4.7", "10", "天津大学" });
-            foreach (var box in new[] { "cbIncludePriceRange", "cbNoneImgInclue", "cbTrAddr" }) Get<CheckBox>(form, box).Checked = check;
+            foreach (var box in new[] { "cbIncludeMonthlySales", "cbIncludeTianjin", "cbAppendItemId" }) Get<CheckBox>(form, box).Checked = check;
             Get<TextBox>(form, "txtKeyword").Text = "keyword";
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName;
             Assert.Equal(0, Answering(DialogResult.OK, Get<Button>(form, "btnExport").PerformClick));
