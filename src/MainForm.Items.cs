@@ -135,7 +135,7 @@ namespace Lannovik
                     success = true;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 Error("Get Item Information occurs error!!! Check your network! " + url);
             }
@@ -214,7 +214,7 @@ namespace Lannovik
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return result;
@@ -293,7 +293,7 @@ namespace Lannovik
                     }
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
             }
             return result;
